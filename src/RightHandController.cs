@@ -1,0 +1,34 @@
+using UnityEngine;
+
+public class RightHandController : MonoBehaviour
+{
+    public bool touching;
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    /// <summary>
+    /// Shurikens are ignored so the player's own projectiles do not block movement.
+    /// </summary>
+    private void OnTriggerEnter2D(Collider2D collision)
+    {
+        if (collision.gameObject.tag != "Shuriken")
+        {
+            touching = true;
+        }
+    }
+
+    private void OnTriggerExit2D(Collider2D collision)
+    {
+        // Any exit clears touching, even if another collider still overlaps.
+        touching = false;
+    }
+}
