@@ -134,10 +134,13 @@ public class JobTests
     public void TouchingTheEnemyKillsThePlayerAndTheFadeReloadsTheLevel()
     {
         var player = GameObject.Find("Player");
+        bool handTouched = false;
         for (int i = 0; i < 60 && GameObject.Find("Player") == player; i++)
         {
             Program.Run("RightArrow");
+            handTouched |= Player.rightHand.GetComponent<RightHandController>().touching;
         }
+        Assert.True(handTouched);
         Assert.NotSame(player, GameObject.Find("Player"));
         Assert.Equal(1, Scene);
         Assert.Equal(2, At("Player").x);

@@ -291,25 +291,10 @@ namespace UnityEngine
             return new Vector2((a.size.x + b.size.x) / 2 - Mathf.Abs(pa.x - pb.x), (a.size.y + b.size.y) / 2 - Mathf.Abs(pa.y - pb.y));
         }
 
+        // Contacts are found where the step begins, then the bodies move.
         static void Physics()
         {
             var colliders = Live<BoxCollider2D>();
-            foreach (var rb in Live<Rigidbody2D>())
-            {
-                rb.velocity += new Vector2(0, -9.81f * rb.gravityScale * step);
-                rb.transform.position += (Vector3)(rb.velocity * step);
-                foreach (var a in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
-                {
-                    foreach (var s in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null))
-                    {
-                        var d = Overlap(a, s);
-                        if (d.x <= 0 || d.y <= 0) continue;
-                        Vector2 pa = Center(a), ps = Center(s);
-                        if (d.x < d.y) rb.velocity.x = 0; else rb.velocity.y = 0;
-                        rb.transform.position += d.x < d.y ? new Vector3(pa.x < ps.x ? -d.x : d.x, 0, 0) : new Vector3(0, pa.y < ps.y ? -d.y : d.y, 0);
-                    }
-                }
-            }
             var now = new List<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -333,6 +318,22 @@ namespace UnityEngine
                 Tell(b, a, "Enter");
             }
             contacts = now;
+            foreach (var rb in Live<Rigidbody2D>())
+            {
+                rb.velocity += new Vector2(0, -9.81f * rb.gravityScale * step);
+                rb.transform.position += (Vector3)(rb.velocity * step);
+                foreach (var a in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == rb))
+                {
+                    foreach (var s in colliders.Where(c => !c.isTrigger && c.attachedRigidbody == null))
+                    {
+                        var d = Overlap(a, s);
+                        if (d.x <= 0 || d.y <= 0) continue;
+                        Vector2 pa = Center(a), ps = Center(s);
+                        if (d.x < d.y) rb.velocity.x = 0; else rb.velocity.y = 0;
+                        rb.transform.position += d.x < d.y ? new Vector3(pa.x < ps.x ? -d.x : d.x, 0, 0) : new Vector3(0, pa.y < ps.y ? -d.y : d.y, 0);
+                    }
+                }
+            }
         }
 
         // Sends a contact's message to the collider's object and to its body's object.
