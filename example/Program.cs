@@ -97,11 +97,12 @@ public static class Program
         Make("MainMenu", 0, 0).AddComponent<MainMenuController>().fade = Fade();
     }
 
-    // Ground from x 0 to 30 with its top at y 0, a wall at each end, the player near the left wall,
-    // the enemy within a shuriken's reach and the Entrance beyond it.
+    // Ground from x 0 to 30 in two pieces meeting at x 3, its top at y 0, a wall at each end, the player
+    // near the left wall, the enemy within a shuriken's reach and the Entrance beyond it.
     static void Level()
     {
-        Box(Make("Ground", 15, -0.5f), 30, 1);
+        Box(Make("Ground", 1.5f, -0.5f), 3, 1);
+        Box(Make("Ground", 16.5f, -0.5f), 27, 1);
         Box(Make("Wall", -0.5f, 5), 1, 12);
         Box(Make("Wall", 30.5f, 5), 1, 12);
         var player = Box(Make("Player", 2, 0.6f, null, "Player"), 0.8f, 1);

@@ -5,6 +5,7 @@ public class FootController : MonoBehaviour
 {
     //Ensures character can't jump while in the air
     public bool isGrounded;
+    private int contacts;
     // Start is called before the first frame update
     void Start()
     {
@@ -19,16 +20,17 @@ public class FootController : MonoBehaviour
 
     
     /// <summary>
-    /// Any collision counts as ground, and any exit clears it, even if another contact remains.
+    /// Any collision counts as ground, until the last one exits.
     /// </summary>
     private void OnCollisionEnter2D(Collision2D collision)
     {
+            contacts++;
             isGrounded = true;    
     }
 
     private void OnCollisionExit2D(Collision2D collision)
     {
-        isGrounded = false;
+        isGrounded = --contacts > 0;
     }
     
 }

@@ -49,7 +49,7 @@ public class JobTests
     [Fact]
     public void UpArrowJumpsFromTheGroundOnlyAndThePlayerFallsFasterAndLands()
     {
-        Program.Run("1");
+        Program.Run("RightArrow 20");
         Program.Run("UpArrow");
         Program.Run("20");
         Assert.True(At("Player").y > 4);
