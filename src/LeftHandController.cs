@@ -3,6 +3,7 @@ using UnityEngine;
 public class LeftHandController : MonoBehaviour
 {
     public bool touching;
+    private int contacts;
     // Start is called before the first frame update
     void Start()
     {
@@ -22,6 +23,7 @@ public class LeftHandController : MonoBehaviour
     {
         if (collision.tag != "Shuriken")
         {
+            contacts++;
             touching = true;
         }
         
@@ -29,7 +31,9 @@ public class LeftHandController : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Any exit clears touching, even if another collider still overlaps.
-        touching = false;
+        if (collision.tag != "Shuriken")
+        {
+            touching = --contacts > 0;
+        }
     }
 }

@@ -3,6 +3,7 @@ using UnityEngine;
 public class RightHandController : MonoBehaviour
 {
     public bool touching;
+    private int contacts;
     // Start is called before the first frame update
     void Start()
     {
@@ -22,13 +23,16 @@ public class RightHandController : MonoBehaviour
     {
         if (collision.gameObject.tag != "Shuriken")
         {
+            contacts++;
             touching = true;
         }
     }
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        // Any exit clears touching, even if another collider still overlaps.
-        touching = false;
+        if (collision.gameObject.tag != "Shuriken")
+        {
+            touching = --contacts > 0;
+        }
     }
 }
