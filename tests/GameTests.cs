@@ -3,9 +3,9 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 // Each test starts the example's build and clicks Play, then plays the level from its first frame.
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         GlobalCode.died = GlobalCode.nextLevel = EnemyController.destroyed = false;
         Application.isPlaying = true;
